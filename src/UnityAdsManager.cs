@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+[Obsolete]
+public class UnityAdsManager : MonoBehaviour {
+}
