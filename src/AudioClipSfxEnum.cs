@@ -15,5 +15,7 @@ public enum AudioClipSfxEnum
     MenuAnim,
     MazeSolved,
     Steps,
-    PlayBtn
+    PlayBtn,
+    RightColor,
+    RightColorClosed
 }

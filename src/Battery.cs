@@ -1,5 +1,4 @@
 using System.Linq;
-using Pixelplacement;
 using UnityEngine;
 
 public class Battery : MonoBehaviour, IMazeCell

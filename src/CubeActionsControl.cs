@@ -55,6 +55,7 @@ public class CubeActionsControl : MonoBehaviour
                 secondPressPos = new Vector2(t.position.x, t.position.y);
 
                 TapCheck();
+                DoubleTapCheck();
             }
         }
     }

@@ -94,7 +94,7 @@ public class CubeControlSmooth : CubeControl
 	void Update () 
 	{
         #region Touch and Swipe
-        if (GameManager.instance != null && GameManager.instance.IsGameRunning() && Input.touchCount == 1 && controlType == ControlType.SWIPE)
+        if (GameManager.instance != null && GameManager.instance.IsGameRunning() && Input.touchCount == 1 && controlType == ControlType.Swipes)
         {
         	Touch touch = Input.GetTouch(0);
             switch (touch.phase) 
@@ -118,6 +118,9 @@ public class CubeControlSmooth : CubeControl
             }
         }
         #endregion
+
+        if (controlType == ControlType.DPAD)
+            KeyboardInput();
 	}
 
 	void SwipeStart(Vector2 point)
@@ -157,7 +160,7 @@ public class CubeControlSmooth : CubeControl
 
 		// A touch shorter than 0.075 s works as a tap that halts a running glide.
 		// StopFinishMoveAnimation only acts if a glide is running.
-		if (controlType == ControlType.SWIPE && Time.time - swipeStartTime < 0.075f)
+		if (controlType == ControlType.Swipes && Time.time - swipeStartTime < 0.075f)
 		{
 			StopFinishMoveAnimation ();
 		}
@@ -438,7 +441,7 @@ public class CubeControlSmooth : CubeControl
 
 				animValue += timeDelta;
 			}
-			else if (controlType == ControlType.SWIPE)
+			else if (controlType == ControlType.Swipes)
 			{
 				swipePower -= timeDelta;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Pixelplacement.TweenSystem;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public class EnemyAI : MonoBehaviour
 {

@@ -115,7 +115,7 @@ public class MazeGenerator : MonoBehaviour
         // Meshes are combined only after every cell exists.
         if (optimizeOnLoad)
         {
-            currentMaze.GetComponent<MazeMeshOptimizer>().CombineMesh();
+            currentMaze.GetComponent<MazeMeshOptimizer>().CombineMesh(0);
         }
 
         AdjustToCubePosition();
@@ -139,7 +139,7 @@ public class MazeGenerator : MonoBehaviour
         // reallocated.
         if (data == null || data.size != maze.size)
         {
-            data = CreateInstance(typeof(MazeData)) as MazeData;
+            data = ScriptableObject.CreateInstance(typeof(MazeData)) as MazeData;
         }
 
         data.size = maze.size;

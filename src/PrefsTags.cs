@@ -26,7 +26,7 @@ public static class PrefsTags
     public static string FIRST_CUBE_WRONG_COLOR = "Cube wrong color";
 
     public static string FIRST_BATTERY = "first battery";
-    public static string FIRST_ILLUMINATOR = "first battery";
+    public static string FIRST_ILLUMINATOR = "first illuminator";
     public static string FIRST_CRUMBS_INCREASER = "first crumbs increaser";
 
     public static string ILLUMITNATOR_COUNT = "Illuminator count";

@@ -80,6 +80,8 @@ public class SoundManager : MonoBehaviour
                 efxSource.PlayOneShot(Play);
                 break;
             case AudioClipSfxEnum.DoorOpen:
+            case AudioClipSfxEnum.RightColor:
+            case AudioClipSfxEnum.RightColorClosed:
                 if(!efxSource.isPlaying)
                     efxSource.PlayOneShot(DoorOpen);
                 break;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Firebase.Analytics;
 using SmartLocalization;
-using SmartLocalization.Settings;
 using UnityEngine;
 
 public class StoryTellerEventsManager : MonoBehaviour

@@ -1,0 +1,91 @@
+// Stand-in for UnityEngine: AnimationCurve and Keyframe, curves evaluated by cubic Hermite between keys.
+namespace UnityEngine
+{
+    public struct Keyframe
+    {
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+
+        public Keyframe(float time, float value)
+            : this(time, value, 0f, 0f)
+        {
+        }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    public class AnimationCurve
+    {
+        private Keyframe[] m_Keys;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys;
+        }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Keys.Clone(); }
+            set
+            {
+                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        // Straight line: both keys' tangents are the slope.
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(
+                new Keyframe(timeStart, valueStart, slope, slope),
+                new Keyframe(timeEnd, valueEnd, slope, slope));
+        }
+
+        // S-curve: both keys' tangents are flat.
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(
+                new Keyframe(timeStart, valueStart, 0f, 0f),
+                new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+
+        // Outside the keys the curve keeps the first or last key's value.
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Length == 0)
+                return 0f;
+            if (time <= m_Keys[0].time)
+                return m_Keys[0].value;
+            Keyframe last = m_Keys[m_Keys.Length - 1];
+            if (time >= last.time)
+                return last.value;
+
+            int i = 1;
+            while (m_Keys[i].time < time)
+                i++;
+            Keyframe k0 = m_Keys[i - 1];
+            Keyframe k1 = m_Keys[i];
+
+            float dt = k1.time - k0.time;
+            if (dt <= 0f)
+                return k1.value;
+            float s = (time - k0.time) / dt;
+            float s2 = s * s;
+            float s3 = s2 * s;
+            float h00 = 2f * s3 - 3f * s2 + 1f;
+            float h10 = s3 - 2f * s2 + s;
+            float h01 = -2f * s3 + 3f * s2;
+            float h11 = s3 - s2;
+            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+        }
+    }
+}
