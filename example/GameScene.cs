@@ -62,6 +62,7 @@ public partial class GameScene
     // The last state entered on each animator layer.
     readonly Dictionary<(Animator, int), string> states = new Dictionary<(Animator, int), string>();
     readonly StringBuilder output = new StringBuilder();
+    float screenEnteredAt;
     bool commercialUp;
     bool quit;
 
@@ -112,9 +113,12 @@ public partial class GameScene
 
     void OnStateEntered(Animator animator, int layer, string state)
     {
-        string last;
-        bool changed = !states.TryGetValue((animator, layer), out last) || last != state;
+        bool changed = StateOf(animator, layer) != state;
         states[(animator, layer)] = state;
+        if (animator == canvasAnimator && layer == ScreensLayer)
+        {
+            screenEnteredAt = Time.time;
+        }
 
         if (animator == canvasAnimator)
         {
@@ -124,7 +128,7 @@ public partial class GameScene
             }
             else if (layer != NarratorLayer && changed)
             {
-                output.AppendLine("ui: " + state);
+                output.AppendLine("ui: " + state + ScreenDetail(state));
             }
         }
         else if (animator == ui.tutorialAnimator && state == "swipe_tutorial")
@@ -135,6 +139,25 @@ public partial class GameScene
         {
             output.AppendLine("store: " + store.thanksText.text);
         }
+    }
+
+    // What a dialog shows as it comes up: the win title, the lose dialog's buttons.
+    string ScreenDetail(string state)
+    {
+        if (state == "game_win_in")
+        {
+            return " \"" + winTitle.GetComponent<Text>().text + "\"";
+        }
+        if (state == "game_loose_in")
+        {
+            List<string> shown = new List<string>();
+            if (ui.AdsButton.gameObject.activeSelf) shown.Add("ads");
+            if (ui.BatteriesButton.gameObject.activeSelf) shown.Add("battery " + ui.BatteriesButton.GetComponentInChildren<Text>(true).text);
+            if (ui.StoreButton.gameObject.activeSelf) shown.Add("store");
+            shown.Add("restart");
+            return " (buttons: " + string.Join(", ", shown) + ")";
+        }
+        return "";
     }
 
     /// <summary>The current state of an animator layer (its entry state until another is entered).</summary>
@@ -318,11 +341,13 @@ public partial class GameScene
             case "restore":
                 return () => ui.storeVisible;
             case "next":
-                return () => ScreenState == "game_win_in" && !PanelIn(GameEndLayer);
+                // Not under the game-end dialog or the commercial break.
+                return () => ScreenState == "game_win_in" && !PanelIn(GameEndLayer) && !commercialDialog.gameObject.activeSelf;
             case "restart":
             case "ads":
             case "battery":
-                return () => ScreenState == "game_loose_in";
+                // The lose dialog's buttons come up 1 s into its animation (OnShowGameOverBtns).
+                return () => ScreenState == "game_loose_in" && Time.time - screenEnteredAt >= 1f;
             case "lantern":
                 return () => PanelIn(LanternButtonLayer);
             case "menu":
@@ -345,7 +370,35 @@ public partial class GameScene
             return "can't press " + name + " now";
         }
         Click(button);
+
+        // The settings buttons show their state by their icon.
+        if (name == "mute")
+        {
+            return "icon: " + ui.MuteBtn.Image.sprite.name;
+        }
+        if (name == "control")
+        {
+            return "icon: " + ui.controlTypeButton.Image.sprite.name;
+        }
+        if (name == "store" && ui.storeVisible || name.StartsWith("buy "))
+        {
+            return StoreLine();
+        }
         return null;
+    }
+
+    // The store's counter and each button's price, currency and whether it can be pressed.
+    string StoreLine()
+    {
+        StringBuilder s = new StringBuilder("store: batteries " + store.counter.text);
+        for (int i = 0; i < store.purchaseButtons.Length; i++)
+        {
+            Button button = store.purchaseButtons[i];
+            s.Append("; " + button.GetComponent<PurchaseButton>().purchaseID + " "
+                + store.purchasePrices[i].transform.parent.GetComponent<Text>().text + " " + store.purchasePrices[i].text
+                + (button.interactable ? "" : " (off)"));
+        }
+        return s.ToString();
     }
 
     string PressLevel(int level)
@@ -481,9 +534,12 @@ public partial class GameScene
             + (saveManager.InfinityCount ? " (infinite)" : "") + (cube.discharged ? " (discharged)" : ""));
         s.AppendLine("colour " + cube.color + " (UI " + colorManager.GetCurrentColorAsEnum() + "), game "
             + (gameManager.gameRunning ? "running" : "not running") + ", camera " + cameraController.cameraState
-            + ", control " + (saveManager.ControlType == 0 ? "swipes" : "dpad") + (soundManager.IsMute ? ", muted" : ""));
+            + ", control " + (saveManager.ControlType == 0 ? "swipes" : "dpad") + (soundManager.IsMute ? ", muted" : "")
+            + (cube.chandelierLight.intensity >= lantern.brightIntensity ? ", lantern lit" : "")
+            + (cubeControl.IsBoosted ? ", boosted" : ""));
         s.AppendLine("energy " + saveManager.EnergyCount + ", lanterns " + saveManager.IlluminatorCount
-            + ", saved level " + (saveManager.GetCubeState().Level + 1) + " " + saveManager.GetCubeState().CurrentColor);
+            + ", saved level " + (PlayerPrefs.GetInt(PrefsTags.SAVED_LEVEL, saveManager.LevelNumber) + 1) + " "
+            + (CellColorEnum)PlayerPrefs.GetInt(PrefsTags.SAVED_COLOR, (int)saveManager.firstStartColor));
 
         List<string> panels = new List<string>();
         if (PanelIn(GameEndLayer)) panels.Add("game end");
@@ -526,7 +582,7 @@ public partial class GameScene
                 {
                     c = 'X';
                 }
-                if (cubeControl.coordinates.x == x && cubeControl.coordinates.z == z)
+                if (cube.gameObject.activeInHierarchy && cubeControl.coordinates.x == x && cubeControl.coordinates.z == z)
                 {
                     c = '@';
                 }

@@ -345,7 +345,7 @@ public class CubeControlSmooth : CubeControl
 			}
 			else
 			{
-				return;
+				StopFinishMoveAnimation ();
 			}
 		}
 		else if (isMoving && swipeDetected)

@@ -42,7 +42,7 @@ public class LevelsGrid : MonoBehaviour
             int level = i;
             Button button = Instantiate(buttonPrefab, grid) as Button;
             button.name = "Level " + (level + 1);
-            button.GetComponentInChildren<Text>().text = (level + 1).ToString();
+            button.GetComponentInChildren<Text>(true).text = (level + 1).ToString();
             button.onClick.AddListener(() => OnLevelButtonClick(level));
             buttons.Add(button);
         }

@@ -197,7 +197,7 @@ public class SaveManager : MonoBehaviour {
 
     void SaveCubeState(int level, CellColorEnum currentColor)
     {
-        if (level <= PlayerPrefs.GetInt(PrefsTags.SAVED_LEVEL, LevelNumber))
+        if (level != 0 && level <= PlayerPrefs.GetInt(PrefsTags.SAVED_LEVEL, LevelNumber))
             return;
         PlayerPrefs.SetInt(PrefsTags.SAVED_LEVEL, level);
         PlayerPrefs.SetInt(PrefsTags.SAVED_COLOR, (int)currentColor);
