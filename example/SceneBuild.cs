@@ -173,9 +173,9 @@ public partial class GameScene
     {
         GameObject mazeObject = NewObject("Maze", prefabs);
         mazePrefab = mazeObject.AddComponent<Maze>();
+        // MazeMeshOptimizer requires, and so adds, the maze's MeshFilter and MeshRenderer.
         mazeObject.AddComponent<MazeMeshOptimizer>();
-        mazeObject.AddComponent<MeshFilter>();
-        mazeObject.AddComponent<MeshRenderer>().sharedMaterial = wallMaterial;
+        mazeObject.GetComponent<MeshRenderer>().sharedMaterial = wallMaterial;
 
         // One prefab per CellType, in the order of the enum.
         mazePrefab.cellPrefabs = new MazeCell[] {
@@ -511,7 +511,8 @@ public partial class GameScene
         Animator animator = go.AddComponent<Animator>();
         animator.AddState("store_idle");
         animator.AddState("update_counter", 0, 0.5f, "store_idle").Event("UpdateBatteriesCounterEvent", 0.25f);
-        animator.AddState("say_thanks", 0, 2f, "store_idle");
+        animator.AddState("thanks_idle", 1);
+        animator.AddState("say_thanks", 1, 2f, "thanks_idle");
 
         Label("BatteriesTitle", t, "Batteries", true);
         store.counter = Label("Counter", t, null, true);

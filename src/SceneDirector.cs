@@ -87,6 +87,8 @@ public class SceneDirector : MonoBehaviour
 
     public void OnNextLevelButtonClick()
     {
+        CloseDoor(true);
+
         if (NextLevelEvent != null)
         {
             NextLevelEvent();
