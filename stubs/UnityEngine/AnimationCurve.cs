@@ -28,17 +28,8 @@ namespace UnityEngine
 
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])m_Keys.Clone(); }
-            set
-            {
-                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            System.Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         // Straight line: both keys' tangents are the slope.

@@ -120,18 +120,9 @@ namespace UnityEngine
             return result;
         }
 
-        public void SetTrigger(string name)
-        {
-            Play(name);
-        }
-
         public void SetTrigger(int id)
         {
             Play(NameOf(id));
-        }
-
-        public void ResetTrigger(string name)
-        {
         }
 
         public void ResetTrigger(int id)
@@ -139,12 +130,6 @@ namespace UnityEngine
         }
 
         // true plays the state of that name; false does nothing.
-        public void SetBool(string name, bool value)
-        {
-            if (value)
-                Play(name);
-        }
-
         public void SetBool(int id, bool value)
         {
             if (value)

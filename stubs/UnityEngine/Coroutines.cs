@@ -47,17 +47,7 @@ namespace UnityEngine
     {
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
+    public class ResourceRequest : YieldInstruction
     {
         public Object asset { get; internal set; }
     }

@@ -9,12 +9,6 @@ namespace UnityEngine
                 Host.Write("debug: " + message);
         }
 
-        public static void LogWarning(object message)
-        {
-            if (Host.Verbose)
-                Host.Write("warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             if (Host.Verbose)

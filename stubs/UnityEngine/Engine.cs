@@ -85,11 +85,8 @@ namespace UnityEngine
 
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (required != null && go.GetComponent(required) == null)
-                        AddComponent(go, required);
-                }
+                if (go.GetComponent(req.m_Type0) == null)
+                    AddComponent(go, req.m_Type0);
             }
 
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -389,8 +386,6 @@ namespace UnityEngine
             ct.localPositionField = st.localPositionField;
             ct.localRotationField = st.localRotationField;
             ct.localScaleField = st.localScaleField;
-            if (st is RectTransform srt)
-                ((RectTransform)ct).sizeDelta = srt.sizeDelta;
             map[source] = clone;
             map[st] = ct;
 
@@ -699,11 +694,11 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine co in coroutines)
             {
-                if (co.owner == owner && !co.done && ((routine != null && co.routine == routine) || (coroutine != null && co == coroutine)))
+                if (co.owner == owner && !co.done && routine != null && co.routine == routine)
                     co.done = true;
             }
         }
@@ -727,15 +722,6 @@ namespace UnityEngine
             timer.time = Time.time + delay;
             timer.frame = Time.frameCount;
             invokes.Add(timer);
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeTimer timer in invokes)
-            {
-                if (ReferenceEquals(timer.owner, owner) && (method == null || timer.method == method))
-                    timer.done = true;
-            }
         }
 
         internal static void RunInvokes()

@@ -11,11 +11,6 @@ namespace UnityEngine
         internal bool active = true;
         internal bool destroying;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -28,11 +23,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return transformComponent; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -88,19 +78,12 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            Collect(this, list, true, false);
-            return list.ToArray();
-        }
-
         // Depth first, this object first; inactive objects are skipped unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
             if (includeInactive || activeInHierarchy)
-                Collect(this, list, includeInactive, true);
+                Collect(this, list, includeInactive);
             return list.Count > 0 ? list[0] : default(T);
         }
 
@@ -108,7 +91,7 @@ namespace UnityEngine
         {
             List<T> list = new List<T>();
             if (includeInactive || activeInHierarchy)
-                Collect(this, list, includeInactive, true);
+                Collect(this, list, includeInactive);
             return list.ToArray();
         }
 
@@ -125,19 +108,17 @@ namespace UnityEngine
             return default(T);
         }
 
-        static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool children)
+        static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
         {
             foreach (Component c in go.components)
             {
                 if (!c.isDestroyed && c is T found)
                     list.Add(found);
             }
-            if (!children)
-                return;
             foreach (Transform child in go.transformComponent.children)
             {
                 if (!child.isDestroyed && (includeInactive || child.gameObject.active))
-                    Collect(child.gameObject, list, includeInactive, true);
+                    Collect(child.gameObject, list, includeInactive);
             }
         }
 

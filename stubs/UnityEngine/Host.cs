@@ -21,9 +21,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; set; }
 
-        // EventSystem.current.IsPointerOverGameObject() answers this.
-        public static bool PointerOverUI { get; set; }
-
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static void Write(string line)
@@ -43,7 +40,6 @@ namespace UnityEngine
             Resources.ClearCache();
             Random.InitState(1);
             QuitRequested = false;
-            PointerOverUI = false;
             Resetting?.Invoke();
         }
 
@@ -90,17 +86,6 @@ namespace UnityEngine
             Engine.phase = FramePhase.Outside;
 
             Input.EndFrame();
-        }
-
-        public static void RunFrames(int n)
-        {
-            for (int i = 0; i < n; i++)
-                Step();
-        }
-
-        public static void Run(float seconds)
-        {
-            RunFrames((int)Math.Round(seconds / DeltaTime));
         }
 
         // Touches for the next Step only.

@@ -6,7 +6,5 @@ namespace UnityEngine
         public float intensity { get; set; } = 1f;
 
         public Color color { get; set; } = Color.white;
-
-        public float range { get; set; } = 10f;
     }
 }

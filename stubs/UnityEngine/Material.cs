@@ -29,11 +29,5 @@ namespace UnityEngine
         {
             floats[name] = value;
         }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
-        }
     }
 }

@@ -24,12 +24,6 @@ namespace UnityEngine
             set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); }
         }
 
-        public Color[] colors
-        {
-            get { return (Color[])m_Colors.Clone(); }
-            set { m_Colors = value == null ? new Color[0] : (Color[])value.Clone(); }
-        }
-
         public int vertexCount
         {
             get { return m_Vertices.Length; }
@@ -52,7 +46,6 @@ namespace UnityEngine
         {
         }
 
-        // Joins the meshes' vertices (through each matrix when useMatrices) and triangles (offset to the joined vertices).
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
         {
             List<Vector3> joinedVertices = new List<Vector3>();

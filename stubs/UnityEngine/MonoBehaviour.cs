@@ -19,12 +19,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            Engine.StopCoroutine(this, routine, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutine(this, null, routine);
+            Engine.StopCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -36,16 +31,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.Invoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
         }
     }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static HashSet<long> touching = new HashSet<long>();
 
-        public bool enabled { get; set; } = true;
-
         public bool isTrigger { get; set; }
 
         internal virtual bool Bounds(out Vector3 min, out Vector3 max)
@@ -34,7 +32,7 @@ namespace UnityEngine
             foreach (Collider c in Engine.colliders)
             {
                 Vector3 min, max;
-                if (!c.isDestroyed && c.enabled && c.gameObject.activeInHierarchy && c.Bounds(out min, out max))
+                if (!c.isDestroyed && c.gameObject.activeInHierarchy && c.Bounds(out min, out max))
                 {
                     live.Add(c);
                     mins.Add(min);
@@ -83,15 +81,13 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
-
         public Vector3 size { get; set; } = Vector3.one;
 
         // The world box by position and lossy scale; rotation is left out.
         internal override bool Bounds(out Vector3 min, out Vector3 max)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 middle = transform.position + Vector3.Scale(scale, center);
+            Vector3 middle = transform.position;
             Vector3 half = Vector3.Scale(scale, size) * 0.5f;
             half = new Vector3(Mathf.Abs(half.x), Mathf.Abs(half.y), Mathf.Abs(half.z));
             min = middle - half;

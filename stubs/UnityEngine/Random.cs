@@ -20,10 +20,5 @@ namespace UnityEngine
         {
             return min + (float)random.NextDouble() * (max - min);
         }
-
-        public static float value
-        {
-            get { return (float)random.NextDouble(); }
-        }
     }
 }

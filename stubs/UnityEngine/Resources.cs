@@ -13,11 +13,6 @@ namespace UnityEngine
         {
             return (ScriptableObject)Activator.CreateInstance(type, true);
         }
-
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
     }
 
     public static class Resources
@@ -76,7 +71,6 @@ namespace UnityEngine
         {
             ResourceRequest request = new ResourceRequest();
             request.asset = Load(path, type);
-            request.isDone = true;
             return request;
         }
 

@@ -29,17 +29,6 @@ public class UnityMainThreadDispatcher : MonoBehaviour
         }
     }
 
-    public void Enqueue(Action action)
-    {
-        Enqueue(ActionWrapper(action));
-    }
-
-    private IEnumerator ActionWrapper(Action action)
-    {
-        action();
-        yield return null;
-    }
-
     private void Update()
     {
         lock (executionQueue)

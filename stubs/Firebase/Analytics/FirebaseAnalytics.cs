@@ -20,15 +20,5 @@ namespace Firebase.Analytics
         {
             Host.Write("analytics: " + name + " " + parameterName + "=" + parameterValue);
         }
-
-        public static void LogEvent(string name, string parameterName, long parameterValue)
-        {
-            LogEvent(name, parameterName, parameterValue.ToString());
-        }
-
-        public static void LogEvent(string name, string parameterName, double parameterValue)
-        {
-            LogEvent(name, parameterName, parameterValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
     }
 }

@@ -34,10 +34,5 @@ namespace Firebase.RemoteConfig
                 return double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
             }
         }
-
-        public bool BooleanValue
-        {
-            get { return StringValue == "true" || StringValue == "1"; }
-        }
     }
 }

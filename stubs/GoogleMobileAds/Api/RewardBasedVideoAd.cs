@@ -48,7 +48,7 @@ namespace GoogleMobileAds.Api
                 return;
 
             Host.Write("ad: rewarded video shown");
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+            if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
             loaded = false;
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
