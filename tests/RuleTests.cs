@@ -136,8 +136,17 @@ public class ChargeTests
     }
 }
 
-public class DoorTests
+public class DoorAndWallTests
 {
+    [Fact]
+    public void AKeyIntoAWallLeavesTheCubeFreeToRollOn()
+    {
+        GameScene s = Play.Scene();
+        s.Do("start", "wait 1");
+        s.Keys("RRRRU");
+        Assert.Contains("cube (3, 2)", s.Status());
+    }
+
     [Fact]
     public void TheStartDoorStaysShutBehindTheCube()
     {
