@@ -31,6 +31,8 @@ public static class Program
         }
 
         Host.Reset();
+        // Unity seeds Random anew at each startup; the tests keep Host.Reset's fixed seed.
+        UnityEngine.Random.InitState(Environment.TickCount);
         Host.LoadPrefs(prefsFile);
         GameScene scene = new GameScene(null, animated);
 
