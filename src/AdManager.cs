@@ -13,6 +13,7 @@ public class AdManager : MonoBehaviour
     public static AdManager Instance;
     private BannerView bannerView;
     private InterstitialAd interstitial;
+    private bool interstitialLoading;
     public RewardBasedVideoAd rewardBasedVideo;
     private AdRequest request;
     public FirebaseRemoteControlInit FirebaseRC;
@@ -22,8 +23,13 @@ public class AdManager : MonoBehaviour
     private long adsDelayFirstStart;
 
 
+#if UNITY_IOS
+    private string adUnitIdInterstitial = "YOUR_INTERSTITIAL_IOS_0_AD_UNIT_ID";
+    private string adUnitIdRewarded = "YOUR_REWARDED_IOS_0_AD_UNIT_ID";
+#else
     private string adUnitIdInterstitial = "YOUR_INTERSTITIAL_ANDROID_0_AD_UNIT_ID";
     private string adUnitIdRewarded = "YOUR_REWARDED_ANDROID_0_AD_UNIT_ID";
+#endif
 
     public UnityAction AdClosedEvent;
 
@@ -48,9 +54,9 @@ public class AdManager : MonoBehaviour
     /// Region codes that make ad requests ask for non-personalized ads (npa "1"). The match is an
     /// exact string compare against PreciseLocale.GetRegion().
     /// </summary>
-    private string[] GDPRRegions = new string[] { "BE", "EL", "LT", "PT", "BG", "ES", "LU", "RO", "CZ", "FR", "HU",
+    private string[] GDPRRegions = new string[] { "BE", "GR", "LT", "PT", "BG", "ES", "LU", "RO", "CZ", "FR", "HU",
                                 "SI", "DK", "HR", "MT", "SK", "DE", "IT", "NL", "FI", "EE", "CY", "AT", "SE",
-                                "IE", "LV", "PL", "UK", "CH", "NO", "IS", "LI"};
+                                "IE", "LV", "PL", "GB", "CH", "NO", "IS", "LI"};
 
     /// <summary>
     /// True only once a rewarded video has finished loading. rewardBasedVideo is assigned in Start,
@@ -155,7 +161,7 @@ public class AdManager : MonoBehaviour
         else if (!SaveManager.Instance.FirstStart && Time.realtimeSinceStartup > adsDelay ||
                  SaveManager.Instance.FirstStart && Time.realtimeSinceStartup > adsDelayFirstStart)
         {
-            if (interstitial == null || !interstitial.IsLoaded()) RequestInterstitial();
+            if (interstitial == null || !interstitial.IsLoaded() && !interstitialLoading) RequestInterstitial();
             return interstitial != null && interstitial.IsLoaded();
         }
 
@@ -175,13 +181,23 @@ public class AdManager : MonoBehaviour
         int val = Convert.ToInt32(value);
         if (random <= val)
         {
+#if UNITY_IOS
+            adUnitIdInterstitial = INTERSTITIAL_IOS_0;
+            adUnitIdRewarded = REWARDED_IOS_0;
+#else
             adUnitIdInterstitial = INTERSTITIAL_ANDROID_0;
             adUnitIdRewarded = REWARDED_ANDROID_0;
+#endif
         }
         else
         {
+#if UNITY_IOS
+            adUnitIdInterstitial = INTERSTITIAL_IOS_1;
+            adUnitIdRewarded = REWARDED_IOS_1;
+#else
             adUnitIdInterstitial = INTERSTITIAL_ANDROID_1;
             adUnitIdRewarded = REWARDED_ANDROID_1;
+#endif
         }
     }
 
@@ -189,9 +205,12 @@ public class AdManager : MonoBehaviour
     {
         Debug.Log("AdManager Request interstitial");
 
-        // Each request builds a new InterstitialAd, and the close handler is attached only to that
-        // object.
+        // Each request destroys the previous InterstitialAd and builds a new one, and the handlers
+        // are attached only to that object.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitIdInterstitial);
+        interstitialLoading = true;
 
         request = new AdRequest.Builder()
             .AddKeyword("game").AddKeyword("games").AddKeyword("puzzle")
@@ -200,6 +219,8 @@ public class AdManager : MonoBehaviour
             .Build();
 
         interstitial.OnAdClosed += HandleAdClosed;
+        interstitial.OnAdLoaded += HandleAdLoaded;
+        interstitial.OnAdFailedToLoad += HandleAdFailedToLoad;
 
         if (!interstitial.IsLoaded()) interstitial.LoadAd(request);
     }
@@ -241,8 +262,14 @@ public class AdManager : MonoBehaviour
         if (AdClosedEvent != null) AdClosedEvent();
     }
 
+    private void HandleAdLoaded(object obj, EventArgs args)
+    {
+        interstitialLoading = false;
+    }
+
     private void HandleAdFailedToLoad(object obj, EventArgs args)
     {
+        interstitialLoading = false;
         Debug.Log("AdManager Ad Failed To Load");
     }
 

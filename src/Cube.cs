@@ -86,6 +86,7 @@ public class Cube : MonoBehaviour
     public void Init(int pInitialCharge)
     {
         this.maxCharge = pInitialCharge;
+        dischargeThreshold = maxCharge / 2;
         Init();
     }
 

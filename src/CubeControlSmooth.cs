@@ -203,8 +203,11 @@ public class CubeControlSmooth : CubeControl
         if (Mathf.Abs(swipe.normalized.y) > diagonalSwipeThreshold)
 			return;
 
-        // Determine the swipe and trigger it (if it is long enough and in a direction)
-        if (Mathf.Sign(swipe.x) > 0) // north or east
+        // Determine the swipe and trigger it (if it is long enough and in a direction); a still
+        // finger gives no direction.
+        if (swipe == Vector2.zero)
+            dir = MazeDirection.None;
+        else if (Mathf.Sign(swipe.x) > 0) // north or east
 		{
             if (Mathf.Sign(swipe.y) > 0) // north
 			{
@@ -229,7 +232,7 @@ public class CubeControlSmooth : CubeControl
 
 		// While gliding after release, a drag in a new direction zeroes the power, so the cube
 		// stops at the end of the current roll.
-		if (finishAnimCoroutineIsRunning && isMoving && dir != lastMove)
+		if (finishAnimCoroutineIsRunning && isMoving && dir != MazeDirection.None && dir != lastMove)
 		{
 			StopCube ();
 		} 
@@ -239,7 +242,7 @@ public class CubeControlSmooth : CubeControl
 			{ 
 				// Starting a roll needs the whole gesture to pass dragThreshold. After that, every
 				// frame only adds power along lastMove, whatever dir is.
-				if (!swipeDetected && gestureDist > dragThreshold && !isMoving)
+				if (!swipeDetected && gestureDist > dragThreshold && !isMoving && dir != MazeDirection.None)
 		        {
 		            if (logs)
 		                Debug.Log("!swipeDetected && gestureDist > dragThreshold && !isMoving");
@@ -652,6 +655,7 @@ public class CubeControlSmooth : CubeControl
 				}
 			}
 
+			if (GameManager.instance.currentMaze != null)
 			for (int i = 0; i < MazeDirections.Count; i++)
 			{
 				MazeDirection dir = (MazeDirection)i;

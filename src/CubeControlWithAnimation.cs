@@ -266,6 +266,7 @@ public class CubeControlWithAnimation : CubeControl
 				}
 			}
 
+			if (GameManager.instance.currentMaze != null)
 			for (int i = 0; i < MazeDirections.Count; i++)
 			{
 				MazeDirection dir = (MazeDirection)i;

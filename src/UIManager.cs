@@ -471,8 +471,8 @@ public class UIManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Plays queued lines in FIFO order, one at a time. A call made while a line is playing does
-	/// nothing; that line's end handler pulls the next one. An empty queue just clears the flag.
+	/// Plays queued lines in FIFO order, one at a time. A call made while a line is playing leaves
+	/// the queue to that line's end handler, which pulls the next one. An empty queue clears the flag.
 	/// </summary>
 	private void NarratorSay()
     {
@@ -481,7 +481,7 @@ public class UIManager : MonoBehaviour
 			NarratorSayAnimAndText(narratorSayList[0]);
 			narratorSayList.RemoveAt(0);
         }
-		else
+		else if (narratorSayList.Count == 0)
         {
 			narrating = false;
         }
@@ -518,7 +518,7 @@ public class UIManager : MonoBehaviour
 
     public void ShowBackButton()
     {
-		animator.ResetTrigger(backgroundOutHash);
+		animator.ResetTrigger(backbuttonOutHash);
         animator.SetTrigger(backbuttonInHash);
     }
 

@@ -43,6 +43,11 @@ public class JobTests
         s.Do("swipe west 0.4", "tap", "wait 2");
         Assert.StartsWith("level 1 of 25, cube (8, 1), charge 88", s.Status());
         Assert.EndsWith("cube: (8, 1) charge 88\n", s.Run("swipe north"));
+        s.Run("swipe west 0.3");
+        // A finger put down during the glide where the swipe lifted, and held still.
+        s.Hold(new Vector2(390, 1110), 0.3f);
+        s.Run("wait 3");
+        Assert.StartsWith("level 1 of 25, cube (1, 1)", s.Status());
     }
 
     [Fact]
@@ -184,9 +189,11 @@ public class JobTests
     public void J14_ALanternIsKept_OneAtMost_AndUsedUpWhenLit()
     {
         GameScene s = Play.Scene("items");
+        PlayerPrefs.SetInt(PrefsTags.FIRST_BATTERY, 0);
         s.Do("start", "wait 1");
-        string o = s.Keys("RRRR") + s.Run("wait 6") + s.Keys("R");
+        string o = s.Keys("RRR", 3) + s.Keys("R") + s.Run("wait 6") + s.Keys("R");
         Assert.Contains("ui: lantern_button_in", o);
+        Assert.Contains("narrator: A lantern! Double tap to light up the maze.", o);
         Assert.Contains("narrator: You already carry a lantern.", o);
         Assert.Contains("narrator: Use yours first, then come back for this one.", o);
         Assert.Contains("lanterns 1", s.Status());
@@ -201,7 +208,7 @@ public class JobTests
     {
         GameScene s = Play.Scene("items");
         s.Do("start", "wait 16");
-        Assert.Contains("narrator: More crumbs!", s.Keys("RRRRR") + s.Run("wait 1"));
+        Assert.Contains("narrator: More crumbs!", s.Keys("RRRRR") + s.Run("wait 3"));
         Assert.Equal(3f, s.cube.crumbs.startLifetime);
         s.Keys("RRR");
         s.Do("wait 2", "next", "wait 1");

@@ -77,6 +77,17 @@ static class Play
         return output + scene.Run("wait 2");
     }
 
+    /// <summary>A finger put down at that point and held still that long, then lifted.</summary>
+    public static void Hold(this GameScene scene, Vector2 position, float seconds)
+    {
+        int frames = (int)(seconds / Host.DeltaTime);
+        for (int i = 0; i <= frames + 1; i++)
+        {
+            Host.SetTouches(new Touch { position = position, phase = i == 0 ? TouchPhase.Began : i > frames ? TouchPhase.Ended : TouchPhase.Stationary });
+            scene.RunFor(Host.DeltaTime);
+        }
+    }
+
     /// <summary>Arrow keys, one cell each (R, L, U, D), with time for a door to open.</summary>
     public static string Keys(this GameScene scene, string keys, float wait = 0.6f)
     {

@@ -245,7 +245,7 @@ public class NarratorTests
     }
 
     [Fact]
-    public void ANewHintDropsTheLinesStillQueued()
+    public void ANewHintDropsTheLinesStillQueued_AndWaitsForTheLinePlaying()
     {
         GameScene s = Play.Scene();
         s.ui.AddNarratorSay("one");
@@ -255,6 +255,17 @@ public class NarratorTests
         s.ui.AddNarratorSay("three");
         s.ui.StartNarration();
         Assert.Equal("narrator: one\nnarrator: three\n", s.Run("wait 6"));
+        s.ui.AddNarratorSay("four");
+        s.ui.StartNarration();
+        s.Run("wait 0.5");
+        foreach (string hint in new[] { "five", "six" })
+        {
+            s.ui.InitNarrator();
+            s.ui.AddNarratorSay(hint);
+            s.ui.StartNarration();
+        }
+        Assert.Equal("four", s.narratorText.text);
+        Assert.Equal("narrator: six\n", s.Run("wait 6"));
     }
 
     [Fact]

@@ -7,6 +7,8 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<EventArgs> OnAdFailedToLoad;
 
         private bool loaded;
 
@@ -17,6 +19,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             loaded = true;
+            if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
         }
 
         public bool IsLoaded()
@@ -32,6 +35,11 @@ namespace GoogleMobileAds.Api
             Host.Write("ad: interstitial shown");
             loaded = false;
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
         }
     }
 }
