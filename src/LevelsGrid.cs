@@ -40,7 +40,7 @@ public class LevelsGrid : MonoBehaviour
         for (int i = 0; i < GameManager.instance.levelsCount; i++)
         {
             int level = i;
-            Button button = Instantiate(buttonPrefab, grid) as Button;
+            Button button = Instantiate(buttonPrefab, grid);
             button.name = "Level " + (level + 1);
             button.GetComponentInChildren<Text>(true).text = (level + 1).ToString();
             button.onClick.AddListener(() => OnLevelButtonClick(level));

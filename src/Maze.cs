@@ -17,7 +17,7 @@ public class Maze : MonoBehaviour
 
     public MazeCell CreateCell(IntVector2 coordinates, CellType cellType, CellColorEnum cellColor)
     {
-        MazeCell newCell = Instantiate(cellPrefabs[(int)cellType]) as MazeCell;
+        MazeCell newCell = Instantiate(cellPrefabs[(int)cellType]);
         newCell.coordinates = coordinates;
         newCell.cellType = cellType;
         newCell.cellColor = cellColor;

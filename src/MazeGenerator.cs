@@ -35,7 +35,7 @@ public class MazeGenerator : MonoBehaviour
             }
         }
 
-        currentMaze = Instantiate(mazePrefab) as Maze;
+        currentMaze = Instantiate(mazePrefab);
         currentMaze.size = size;
         currentMaze.colorManager = colorManager;
         currentMaze.mazeGenerator = this;
@@ -64,7 +64,7 @@ public class MazeGenerator : MonoBehaviour
     {
         // Level numbers are 0-based and resource names 1-based, so level 0 loads "Maze#1". With no
         // such resource, data is null and the next access to it fails.
-        data = Resources.Load<MazeData>("Maze#" + (levelNumber + 1)) as MazeData;
+        data = Resources.Load<MazeData>("Maze#" + (levelNumber + 1));
 
         currentLevelNumber = levelNumber;
 
@@ -82,7 +82,7 @@ public class MazeGenerator : MonoBehaviour
             }
         }
 
-        currentMaze = Instantiate(mazePrefab) as Maze;
+        currentMaze = Instantiate(mazePrefab);
         currentMaze.mazeGenerator = this;
         currentMaze.size = data.size;
         currentMaze.colorManager = colorManager;

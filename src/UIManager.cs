@@ -842,7 +842,7 @@ public class UIManager : MonoBehaviour
     public void OnButtonClickUseBattery()
     {
         // Needs a subscriber; the battery is consumed before the revival runs.
-        BatteryButtonClickEvent((RectTransform)BatteriesButton);
+        BatteryButtonClickEvent(BatteriesButton);
         OnResurrect();
     }
 
@@ -850,7 +850,7 @@ public class UIManager : MonoBehaviour
     {
          // Unlike ShowGameOver, the ad button here appears whenever batteries are hidden, without
          // the ad-availability or death-count checks.
-         bool showBatteriesButton = UpdateEnergyGameOverEvent((RectTransform)BatteriesButton);
+         bool showBatteriesButton = UpdateEnergyGameOverEvent(BatteriesButton);
     
 
         AdsButton.gameObject.SetActive(!showBatteriesButton);
