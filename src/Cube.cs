@@ -130,7 +130,7 @@ public class Cube : MonoBehaviour
                 float intensity = lightTransition.Evaluate(charge);
                 cubeLight.intensity = intensity;
                 lantern.ChangeIntensity(intensity);
-                this.material.SetFloat("_Charge", intensity / 4);
+                this.material.SetFloat("_Charge", intensity / lightMaxIntensity);
             }
         }
     }

@@ -79,7 +79,7 @@ public class EnemyAI : MonoBehaviour
         var availableMoves = new List<MazeDirection>();
         if (GameManager.instance.currentMaze != null)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MazeDirections.Count; i++)
             {
                 var direction = (MazeDirection) i;
                 var newCoordinates = coordinates + MazeDirections.ToIntVector2(direction);

@@ -187,13 +187,13 @@ public class GameManager : MonoBehaviour
     public void EnablePlayerControls()
     {
         Debug.Log("gameRunning " + gameRunning + ", CameraState = " + cameraController.cameraState);
-        if (IsGameRunning() && SaveManager.Instance.ControlType == 1)
+        if (IsGameRunning() && SaveManager.Instance.ControlType == (int)ControlType.DPAD)
             UIManager.instance.ShowDPAD();
     }
 
     public void DisablePlayerControls()
     {
-        if(SaveManager.Instance.ControlType == 1)
+        if(SaveManager.Instance.ControlType == (int)ControlType.DPAD)
             UIManager.instance.HideDPAD();
     }
 

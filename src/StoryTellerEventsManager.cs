@@ -171,7 +171,7 @@ public class StoryTellerEventsManager : MonoBehaviour
 
     private void OnTimerExecute()
     {
-        if (direction == MazeDirection.None && SaveManager.Instance.ControlType == 0)
+        if (direction == MazeDirection.None && SaveManager.Instance.ControlType == (int)ControlType.Swipes)
         {
             UIManager.instance.ShowTutorial();
             FirebaseAnalytics.LogEvent("Tutorial", "Start tutorial", "tutorial");
