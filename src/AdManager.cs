@@ -102,13 +102,13 @@ public class AdManager : MonoBehaviour
     {
         Debug.Log("AdManager Request rewarded ad");
 
-        var request22 = new AdRequest.Builder()
+        var rewardedRequest = new AdRequest.Builder()
             .AddKeyword("game").AddKeyword("games").AddKeyword("puzzle")
             .AddExtra("npa", GetNPAValue())
             .Build();
 
 
-        rewardBasedVideo.LoadAd(request22, adUnitIdRewarded);
+        rewardBasedVideo.LoadAd(rewardedRequest, adUnitIdRewarded);
     }
 
     private void OnFetchCompleteSuccess()

@@ -788,13 +788,13 @@ public class CubeControlSmooth : CubeControl
 
 	IEnumerator DummyMove()
 	{
-        WaitForEndOfFrame wtf = new WaitForEndOfFrame();
+        WaitForEndOfFrame endOfFrame = new WaitForEndOfFrame();
 
 		// Runs until AnimFinished clears isMoving, then Move decides whether another cell follows.
 		while (isMoving)
 		{
 			ApplyMoveValues (swipeMagnitudeFactor);
-			yield return wtf;
+			yield return endOfFrame;
 		}
 	}
 	

@@ -173,15 +173,15 @@ public class GameManager : MonoBehaviour
 
     public bool IsGameRunning()
     {
-        bool f = false;
+        bool running = false;
         if (gameRunning == true)
         {
             if(cameraController.cameraState == CameraStateEnum.FollowTheCube || cameraController.cameraState == CameraStateEnum.None)
             {
-                f = true;
+                running = true;
             }
         }
-        return f;
+        return running;
     }
 
     public void EnablePlayerControls()

@@ -202,8 +202,7 @@ public class StoryTellerEventsManager : MonoBehaviour
 
     private StoryTellerStates SetStoryTellerStates()
     {
-        StoryTellerStates tmp = new StoryTellerStates();
-        return tmp;
+        return new StoryTellerStates();
     }
     private void OnGameOver()
     {
